@@ -184,6 +184,7 @@ namespace Welririx.UI.Web.Controls
 				}
 				else if (control is CheckBox)
 				{
+					((CheckBox) control).Checked = Request.Form[control.UniqueID] != null;
 					values[control.UniqueID] = ((CheckBox) control).Checked;
 					SetBound(Applet, ((CheckBox) control).Bind, ((CheckBox) control).Checked);
 				}
