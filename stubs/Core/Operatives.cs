@@ -17,8 +17,7 @@ namespace Welririx.Core.Data
 	public enum Concatinator
 	{
 		None,
-		And,
-		Or
+		And
 	}
 
 	public abstract class DBOperative

@@ -7,8 +7,7 @@ namespace Welririx.Core
 	{
 		Success = 0,
 		Information = 1,
-		Warning = 2,
-		Error = 3
+		Error = 2
 	}
 
 	/// <summary>

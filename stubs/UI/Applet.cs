@@ -24,8 +24,7 @@ namespace Welririx.UI.Web
 	{
 		public enum MessageBoxType
 		{
-			OK,
-			OKCancel
+			OK
 		}
 
 		public readonly string Text;
@@ -547,9 +546,11 @@ namespace Welririx.UI.Web
 			return InitView();
 		}
 
+		/// <summary>
+		/// Nothing more in the stand-in: the applet loads its component itself.
+		/// </summary>
 		protected void InitInfoViewer(object key, string componentId)
 		{
-			SaveStateValue("InfoViewerKey", key);
 		}
 	}
 
