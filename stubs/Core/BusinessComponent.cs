@@ -255,8 +255,13 @@ namespace Welririx.Core.Business
 		/// </summary>
 		public static object GetPath(object target, string[] parts, int start, out bool found)
 		{
+			return GetPath(target, parts, start, parts.Length, out found);
+		}
+
+		private static object GetPath(object target, string[] parts, int start, int end, out bool found)
+		{
 			found = true;
-			for (int i = start; i < parts.Length; i++)
+			for (int i = start; i < end; i++)
 			{
 				PropertyInfo property = target == null ? null : FindProperty(target.GetType(), parts[i]);
 				if (property == null)
@@ -281,13 +286,6 @@ namespace Welririx.Core.Business
 			{
 				property.SetValue(owner, Converter.ChangeType(value, property.PropertyType), null);
 			}
-		}
-
-		private static object GetPath(object target, string[] parts, int start, int end, out bool found)
-		{
-			string[] head = new string[end];
-			Array.Copy(parts, head, end);
-			return GetPath(target, head, start, out found);
 		}
 
 		/// <summary>

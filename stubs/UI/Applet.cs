@@ -195,12 +195,7 @@ namespace Welririx.UI.Web
 			get { return ConfigurationManager.AppSettings["PagePath"] ?? "~/Building"; }
 		}
 
-		protected ComponentList CompList
-		{
-			get { return m_CompList; }
-		}
-
-		internal ComponentList Components
+		protected internal ComponentList CompList
 		{
 			get { return m_CompList; }
 		}
@@ -450,19 +445,7 @@ namespace Welririx.UI.Web
 		#region Calls by name
 		public bool HasMethod(string name)
 		{
-			return FindMethod(name, -1) != null;
-		}
-
-		private MethodInfo FindMethod(string name, int count)
-		{
-			foreach (MethodInfo method in GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
-			{
-				if (method.Name == name && (count < 0 || method.GetParameters().Length == count || IsParams(method)))
-				{
-					return method;
-				}
-			}
-			return null;
+			return Array.Exists(GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance), delegate(MethodInfo method) { return method.Name == name; });
 		}
 
 		private static bool IsParams(MethodInfo method)
@@ -499,10 +482,6 @@ namespace Welririx.UI.Web
 			}
 			catch (TargetInvocationException e)
 			{
-				if (e.InnerException is System.Threading.ThreadAbortException)
-				{
-					throw e.InnerException;
-				}
 				return new Result(105L, ResultSeverity.Error, e.InnerException.Message);
 			}
 		}

@@ -142,7 +142,7 @@ namespace Welririx.UI.Web.Controls
 		{
 			found = false;
 			string[] parts = bind == null ? new string[0] : bind.Split('.');
-			object root = parts.Length == 0 ? null : applet.Components.GetByID(parts[0]);
+			object root = parts.Length == 0 ? null : applet.CompList.GetByID(parts[0]);
 			return root == null ? null : ComponentModel.GetPath(root, parts, 1, out found);
 		}
 
@@ -152,7 +152,7 @@ namespace Welririx.UI.Web.Controls
 		public static bool SetBound(VisualApplet applet, string bind, object value)
 		{
 			string[] parts = bind == null ? new string[0] : bind.Split('.');
-			object root = parts.Length < 2 ? null : applet.Components.GetByID(parts[0]);
+			object root = parts.Length < 2 ? null : applet.CompList.GetByID(parts[0]);
 			if (root != null)
 			{
 				try
@@ -176,22 +176,28 @@ namespace Welririx.UI.Web.Controls
 			Hashtable values = Applet.VContext.ControlValues;
 			foreach (Control control in parent.Controls)
 			{
+				object posted = null;
 				if (control is EditBox && ((EditBox) control).Enabled && !((EditBox) control).ReadOnly)
 				{
-					EditBox box = (EditBox) control;
-					values[box.UniqueID] = box.Text;
-					box.ConversionFailed = !SetBound(Applet, box.Bind, box.Text);
+					posted = ((EditBox) control).Text;
 				}
 				else if (control is CheckBox)
 				{
 					((CheckBox) control).Checked = Request.Form[control.UniqueID] != null;
-					values[control.UniqueID] = ((CheckBox) control).Checked;
-					SetBound(Applet, ((CheckBox) control).Bind, ((CheckBox) control).Checked);
+					posted = ((CheckBox) control).Checked;
 				}
 				else if (control is DropDownBox)
 				{
-					values[control.UniqueID] = ((DropDownBox) control).SelectedValue;
-					SetBound(Applet, ((DropDownBox) control).Bind, ((DropDownBox) control).SelectedValue);
+					posted = ((DropDownBox) control).SelectedValue;
+				}
+				if (posted != null)
+				{
+					values[control.UniqueID] = posted;
+					bool converted = SetBound(Applet, ((IBoundControl) control).Bind, posted);
+					if (control is EditBox)
+					{
+						((EditBox) control).ConversionFailed = !converted;
+					}
 				}
 				else if (control is Grid)
 				{

@@ -111,25 +111,26 @@ namespace Welririx.CDR.Building
 		public Result DeleteEstimatedValuation(bool detailOnly, int key)
 		{
 			Result result = Result.Success;
-			ComponentCollection lines = (ComponentCollection) EstimatedValuationDetails;
-			if (!detailOnly)
+			EstimatedValuationDetailCollection lines = (EstimatedValuationDetailCollection) EstimatedValuationDetails;
+			if (detailOnly)
 			{
-				lines = new EstimatedValuationDetailCollection();
-				((EstimatedValuationDetailCollection) lines).EstimatedValuation = key;
-				result = ((EstimatedValuationDetailCollection) lines).Load();
+				foreach (IEstimatedValuationDetail line in lines.ToArray())
+				{
+					if (line.EstimatedValuationDetailKey == key)
+					{
+						lines.Remove(line);
+					}
+				}
+				return result;
 			}
-			foreach (IEstimatedValuationDetail line in lines.ToArray())
+			lines = new EstimatedValuationDetailCollection();
+			lines.EstimatedValuation = key;
+			result = lines.Load();
+			foreach (IEstimatedValuationDetail line in lines)
 			{
-				if (!detailOnly)
-				{
-					result += line.DeleteEstimatedValuationDetail();
-				}
-				else if (line.EstimatedValuationDetailKey == key)
-				{
-					lines.Remove(line);
-				}
+				result += line.DeleteEstimatedValuationDetail();
 			}
-			if (!detailOnly && result.IsSuccess)
+			if (result.IsSuccess)
 			{
 				EstimatedValuationKey = key;
 				result = DataStore.Delete(this);
