@@ -123,10 +123,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void SetupUsedByASavedLineIsNotDeleted()
 		{
-			Browser setups = new Browser();
-			setups.Start("Building and Project Valuation Setup");
-			setups.Press("OnValuationSetupAdd");
-			setups.Press("OnValuationSetupSave", "EBUseGroup", "USED", "EBConstructionType", "V-B", "EBValuationModifier", "STD", "EBMultiplier", "10", "ddbUseSF", "True");
+			Browser setups = ValuationSetupTests.ListWith("USED");
 
 			Browser browser = NewEstimate("Uses a setup", "Residential");
 			AddLine(browser, Line("USED", "V-B", "STD", "5"));

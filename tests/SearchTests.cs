@@ -39,10 +39,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void DeleteAsksThenDeletesTheEstimateWithItsLines()
 		{
-			Browser setups = new Browser();
-			setups.Start("Building and Project Valuation Setup");
-			setups.Press("OnValuationSetupAdd");
-			setups.Press("OnValuationSetupSave", "EBUseGroup", "GONE", "EBConstructionType", "V-B", "EBValuationModifier", "STD", "EBMultiplier", "10", "ddbUseSF", "True");
+			Browser setups = ValuationSetupTests.ListWith("GONE");
 			Save("Deleted estimate", "Residential Building", "GONE");
 
 			Browser browser = new Browser();

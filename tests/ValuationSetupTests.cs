@@ -17,6 +17,17 @@ namespace Welririx.CDR.Building.Tests
 			return browser;
 		}
 
+		/// <summary>
+		/// The list of setups after one of that use group (V-B, STD, multiplier 10) is added.
+		/// </summary>
+		internal static Browser ListWith(string useGroup)
+		{
+			Browser browser = OpenList();
+			browser.Press("OnValuationSetupAdd");
+			browser.Press("OnValuationSetupSave", Setup(useGroup, "V-B", "STD", "10"));
+			return browser;
+		}
+
 		private static string[] Setup(string useGroup, string constructionType, string modifier, string multiplier)
 		{
 			return new string[] { "EBUseGroup", useGroup, "EBConstructionType", constructionType, "EBValuationModifier", modifier, "EBMultiplier", multiplier, "ddbUseSF", "True" };
@@ -61,9 +72,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void UpdateChangesTheSetupButNotIntoAnotherOnesCodes()
 		{
-			Browser browser = OpenList();
-			browser.Press("OnValuationSetupAdd");
-			browser.Press("OnValuationSetupSave", Setup("UPD-1", "V-A", "STD", "10"));
+			Browser browser = ListWith("UPD-1");
 			int key = browser.KeyOf(Grid, "UPD-1");
 			browser.Press("OnValuationSetupUpdate|" + key);
 			Assert.Equal("UPD-1", browser.Value("EBUseGroup"));
@@ -83,8 +92,7 @@ namespace Welririx.CDR.Building.Tests
 			browser.Press("OnValuationSetupDelete");
 			Assert.Contains("Could not find grid or grids deleted keys in control list", browser.Messages);
 
-			browser.Press("OnValuationSetupAdd");
-			browser.Press("OnValuationSetupSave", Setup("DEL-1", "V-A", "STD", "10"));
+			browser = ListWith("DEL-1");
 			browser.Press("OnValuationSetupDelete", Grid + "$row", browser.RowOf(Grid, "DEL-1").ToString());
 			Assert.Equal(-1, browser.RowOf(Grid, "DEL-1"));
 		}
