@@ -64,8 +64,9 @@ namespace Welririx.CDR.Building.Tests
 			Assert.EndsWith("BldgEstimatedValuationInfoViewer.aspx", browser.Page);
 			Assert.Equal("Viewed house", browser.Value("EBName"));
 			Assert.Single(browser.Rows(Lines));
-			browser.Press("SaveEstimatedValuation", "EBName", "Viewed house, renamed");
+			browser.Press("SaveEstimatedValuation", "EBName", "Viewed house, renamed", "HTMLComments1", "corner lot");
 			Assert.Equal(new[] { "Record updated successfully." }, browser.Messages);
+			Assert.Matches("<textarea[^>]*id=\"(\\w+_)?HTMLComments1\">\r?\ncorner lot</textarea>", browser.Html);
 			browser.Press("OnEstimateFees", "EBName", "Viewed house, renamed");
 			Assert.Equal(215.375m, decimal.Parse(browser.Value("ebUnpaidFees")));
 			browser.Press("__Close");

@@ -54,6 +54,17 @@ namespace Welririx.UI.Web.Controls
 		{
 			TextMode = TextBoxMode.MultiLine;
 		}
+
+		/// <summary>
+		/// Without the page's indent, which the textarea would hold before its text.
+		/// </summary>
+		protected override void Render(HtmlTextWriter writer)
+		{
+			int indent = writer.Indent;
+			writer.Indent = 0;
+			base.Render(writer);
+			writer.Indent = indent;
+		}
 	}
 
 	public class CheckBox : System.Web.UI.WebControls.CheckBox, IBoundControl
