@@ -47,13 +47,17 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void StartApplicationShowsTheTypeValuationsAndEstimate()
 		{
-			Browser browser = SavedEstimate("Application house");
+			Browser browser = EstimationTests.NewEstimate("Application house", "Residential");
+			EstimationTests.AddLine(browser, EstimationTests.Line("R-3", "V-B", "STD", "100"));
+			EstimationTests.AddLine(browser, EstimationTests.Line("B", "II-B", "STD", "20"));
+			browser.Press("EstimatedValuationSave", "EBName", "Application house", "EBApplicationType", "Residential Building");
 			string number = Number(browser);
 			browser.Press("StartApplication");
 			Assert.EndsWith("BuildingApplication.aspx", browser.Page);
 			Assert.Contains("From job estimation #" + number, browser.Html);
 			Assert.Contains(">Residential Building<", browser.Html);
 			Assert.Equal(new[] { "R-3", "V-B", "STD", "100", "12050.0000" }, browser.Rows("gValuations")[0]);
+			Assert.Equal(new[] { "B", "II-B", "STD", "20", "3000.0000" }, browser.Rows("gValuations")[1]);
 		}
 
 		[Fact]

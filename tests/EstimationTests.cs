@@ -108,16 +108,17 @@ namespace Welririx.CDR.Building.Tests
 		{
 			Browser browser = NewEstimate("Saved house", "Residential");
 			AddLine(browser, Line("R-3", "V-B", "HIGH", "100"));
+			AddLine(browser, Line("B", "II-B", "STD", "20"));
 			browser.Press("EstimatedValuationSave", "EBName", "Saved house", "EBApplicationType", "Residential Building");
 			Assert.EndsWith("BldgEstimatedValuationAfterSave.aspx", browser.Page);
 			Assert.Matches("Successfully added job estimation #\\d+ for </span><span>Saved house<", browser.Html);
 			Assert.Equal(2, browser.Rows("gFees").Count);
-			Assert.Equal(237.96875m, decimal.Parse(browser.Value("ebUnpaidFees")));
+			Assert.Equal(260.46875m, decimal.Parse(browser.Value("ebUnpaidFees")));
 
 			browser.Press("EstimateFees");
 			Assert.EndsWith("BldgEstimateFees.aspx", browser.Page);
-			Assert.Equal(237.96875m, decimal.Parse(browser.Value("ebUnpaidFees")));
-			Assert.Contains(browser.Rows("gFees"), row => row[0] == "Building permit" && decimal.Parse(row[1]) == 150.3125m);
+			Assert.Equal(260.46875m, decimal.Parse(browser.Value("ebUnpaidFees")));
+			Assert.Contains(browser.Rows("gFees"), row => row[0] == "Building permit" && decimal.Parse(row[1]) == 165.3125m);
 		}
 
 		[Fact]

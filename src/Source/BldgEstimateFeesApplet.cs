@@ -82,7 +82,7 @@ namespace Welririx.CDR.Building
 							{
 								foreach (IEstimatedValuationDetail spec in estimatedDetails)
 								{
-									val.Clear();
+									val = (IValuation) ServerApplication.NewComponent("Welririx.CDR.Building.Valuation", null, base.CurrentUser);
 									val.ValuationSetup = spec.ValuationSetup;
 									val.BuildingArea = spec.BuildingArea;
 									val.CalculatedValuation = spec.CalculatedValuation;

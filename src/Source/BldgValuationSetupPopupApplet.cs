@@ -42,7 +42,6 @@ namespace Welririx.CDR.Building
 				{
 					wheres.RemoveAt(0);
 				} 
-				else 
 				{
 					if (wheres.Count > 0) 
 					{

@@ -130,7 +130,7 @@ namespace Welririx.Core.Business
 			get { return m_Items[index]; }
 		}
 
-		public virtual void Add(object item)
+		public void Add(object item)
 		{
 			m_Items.Add(item);
 		}
@@ -312,8 +312,7 @@ namespace Welririx.Core.Business
 		}
 
 		/// <summary>
-		/// The value a common id (Type.Property...) names on a row: the first part names the row's type
-		/// or the type of one of its properties.
+		/// The value a common id (Type.Property...) names on a row: the first part names the row's type.
 		/// </summary>
 		public static object Evaluate(object row, string commonId, out bool found)
 		{
@@ -321,17 +320,6 @@ namespace Welririx.Core.Business
 			if (IsNamed(row, parts[0]))
 			{
 				return GetPath(row, parts, 1, out found);
-			}
-			foreach (PropertyInfo property in row.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
-			{
-				if (property.GetIndexParameters().Length == 0)
-				{
-					object value = property.GetValue(row, null);
-					if (IsNamed(value, parts[0]))
-					{
-						return GetPath(value, parts, 1, out found);
-					}
-				}
 			}
 			found = false;
 			return null;

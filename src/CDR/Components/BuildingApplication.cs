@@ -161,20 +161,10 @@ namespace Welririx.CDR.Building
 		public decimal Multiplier { get; set; }
 	}
 
-	/// <summary>
-	/// Valuations; Add keeps a copy, so that the callers may reuse one valuation.
-	/// </summary>
 	public class ValuationCollection : ComponentCollection
 	{
 		public ValuationCollection() : base(typeof(Valuation))
 		{
-		}
-
-		public override void Add(object item)
-		{
-			Valuation copy = new Valuation();
-			copy.CopyFrom(item);
-			base.Add(copy);
 		}
 	}
 

@@ -143,10 +143,9 @@ namespace Welririx.CDR.Building
 		/// </summary>
 		public void CopyEstimatedValuationDetails(IBuildingApplication application)
 		{
-			IValuation valuation = new Valuation();
 			foreach (IEstimatedValuationDetail line in EstimatedValuationDetails)
 			{
-				valuation.Clear();
+				IValuation valuation = new Valuation();
 				valuation.ValuationSetup = line.ValuationSetup;
 				valuation.BuildingArea = line.BuildingArea;
 				valuation.CalculatedValuation = line.CalculatedValuation;

@@ -678,7 +678,7 @@ namespace Welririx.CDR.Building
 					{
 						foreach (IEstimatedValuationDetail det in estValDet)
 						{
-							estimatedVal.Clear();
+							estimatedVal = (IValuation)ServerApplication.NewComponent("Welririx.CDR.Building.Valuation",null,CurrentUser);
 							estimatedVal.ValuationSetup = det.ValuationSetup;
 							estimatedVal.BuildingArea = det.BuildingArea;
 							estimatedVal.CalculatedValuation = det.CalculatedValuation;
