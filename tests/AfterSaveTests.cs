@@ -11,10 +11,14 @@ namespace Welririx.CDR.Building.Tests
 	{
 		private const string Lines = "GDBldgEstimatedValuation0";
 
-		private static Browser SavedEstimate(string name)
+		private static Browser SavedEstimate(string name, params string[][] moreLines)
 		{
 			Browser browser = EstimationTests.NewEstimate(name, "Residential");
 			EstimationTests.AddLine(browser, EstimationTests.Line("R-3", "V-B", "STD", "100"));
+			foreach (string[] line in moreLines)
+			{
+				EstimationTests.AddLine(browser, line);
+			}
 			browser.Press("EstimatedValuationSave", "EBName", name, "EBApplicationType", "Residential Building");
 			return browser;
 		}
@@ -47,10 +51,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void StartApplicationShowsTheTypeValuationsAndEstimate()
 		{
-			Browser browser = EstimationTests.NewEstimate("Application house", "Residential");
-			EstimationTests.AddLine(browser, EstimationTests.Line("R-3", "V-B", "STD", "100"));
-			EstimationTests.AddLine(browser, EstimationTests.Line("B", "II-B", "STD", "20"));
-			browser.Press("EstimatedValuationSave", "EBName", "Application house", "EBApplicationType", "Residential Building");
+			Browser browser = SavedEstimate("Application house", EstimationTests.Line("B", "II-B", "STD", "20"));
 			string number = Number(browser);
 			browser.Press("StartApplication");
 			Assert.EndsWith("BuildingApplication.aspx", browser.Page);
