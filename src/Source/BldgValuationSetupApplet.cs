@@ -157,7 +157,7 @@ namespace Welririx.CDR.Building
 					
 					if (action.ToUpper() == "ADD")
 					{
-						if (res.IsSuccess && (object) res != (object) Result.NoDataFound)
+						if (res.IsSuccess && res != Result.NoDataFound)
 						{
 							OpenMessageBox("Building and Project Valuation Setup already exists.");
 							return res;
@@ -165,7 +165,7 @@ namespace Welririx.CDR.Building
 					}
 					else if (action.ToUpper() == "UPDATE")
 					{
-						if (res.IsSuccess && (object) res != (object) Result.NoDataFound && validator.ValuationSetupKey != vsteup.ValuationSetupKey)
+						if (res.IsSuccess && res != Result.NoDataFound && validator.ValuationSetupKey != vsteup.ValuationSetupKey)
 						{
 							OpenMessageBox("Building and Project Valuation Setup already exists.");
 							return res;

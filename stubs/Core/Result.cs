@@ -38,7 +38,7 @@ namespace Welririx.Core
 
 		public bool IsNoDataFound
 		{
-			get { return (object) this == (object) NoDataFound; }
+			get { return this == NoDataFound; }
 		}
 
 		/// <summary>

@@ -125,7 +125,7 @@ namespace Welririx.CDR.Building
 			{
 				string objMode = (string) GetStateValue("CurrentMode");
 				int nEstMasterKey = (int) GetStateValue("EstimatedValuationKey");
-				((IEstimatedValuation) ied.EstimatedValuation).EstimatedValuationKey = nEstMasterKey;
+				ied.EstimatedValuation.EstimatedValuationKey = nEstMasterKey;
 
 				if (objMode == "Add")
 				{
@@ -244,11 +244,11 @@ namespace Welririx.CDR.Building
 			IEstimatedValuationDetail ied = (IEstimatedValuationDetail) CompList.GetByID(m_EstimatedValuationDetail);		
 			if (ied != null)
 			{
-				if ( ((IValuationSetup) ied.ValuationSetup).UseSquareFootage == true)
+				if (ied.ValuationSetup.UseSquareFootage == true)
 				{
-					ied.CalculatedValuation = (decimal) ((IValuationSetup) ied.ValuationSetup).Multiplier * 
+					ied.CalculatedValuation = ied.ValuationSetup.Multiplier * 
 													    (decimal) ied.BuildingArea * 
-														(decimal) ((IValuationModifier) ((IValuationSetup) ied.ValuationSetup).ValuationModifier).ValuationModifier;
+														ied.ValuationSetup.ValuationModifier.ValuationModifier;
 				}
 				else
 					ied.CalculatedValuation = (decimal)0.0;
@@ -277,9 +277,9 @@ namespace Welririx.CDR.Building
 			if (iv != null)
 			{
 				// assign key field values
-				((IComponentCode) iv.UseGroup).Code = useGroupCode;
-				((IComponentCode) iv.ConstructionType).Code = constructionTypeCode;
-				((IComponentCode) iv.ValuationModifier).Code = valuationModifierCode;
+				iv.UseGroup.Code = useGroupCode;
+				iv.ConstructionType.Code = constructionTypeCode;
+				iv.ValuationModifier.Code = valuationModifierCode;
 				Result result = iv.LoadByID();
 				if (result.IsSuccess && (!result.IsNoDataFound))
 				{

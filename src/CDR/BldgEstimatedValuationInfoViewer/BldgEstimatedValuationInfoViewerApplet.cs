@@ -152,14 +152,14 @@ namespace Welririx.CDR.Building
 			Result result = Result.Success;
 
 			IEstimatedValuation ied = (IEstimatedValuation)CompList.GetByID(m_EstimatedValuation);
-			if ((ied != null) && (((IEstimatedValuation)ied).EstimatedValuationKey > 1))
+			if ((ied != null) && (ied.EstimatedValuationKey > 1))
 			{
 				string sApplet = "Welririx.CDR.Building.BldgEstimateFeesApplet";	
 				object[] vals = new object[2];
 				vals[0] = true;
 				// First, pass the number that indicates that 
  				// it is called from here 
- 				vals[1] = ((IEstimatedValuation)ied).EstimatedValuationKey;
+ 				vals[1] = ied.EstimatedValuationKey;
 				result = CallChildApplet(sApplet, null, vals);
 			}
 
@@ -324,13 +324,13 @@ namespace Welririx.CDR.Building
 				// just load it up
 				ie.EstimatedValuationDetails.Load();
 	
-				foreach(IEstimatedValuationDetail ied in (IEstimatedValuationDetailCollection) ie.EstimatedValuationDetails)
+				foreach(IEstimatedValuationDetail ied in ie.EstimatedValuationDetails)
 				{
 					// sum the calculated valuation
-					ie.CalculatedValuation += (decimal) ied.CalculatedValuation;
+					ie.CalculatedValuation += ied.CalculatedValuation;
 					// sum the square footage
 					if (ied.ValuationSetup.UseSquareFootage == true)
-						ie.BuildingArea += (double) ied.BuildingArea;
+						ie.BuildingArea += ied.BuildingArea;
 				}
 
 				result = ie.UpdateEstimatedValuation(false, 0, null);

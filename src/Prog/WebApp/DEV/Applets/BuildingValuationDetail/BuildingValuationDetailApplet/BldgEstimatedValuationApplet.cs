@@ -500,9 +500,9 @@ namespace Welririx.CDR.Building
 				{
 
 					estDetail.CalculatedValuation = 
-						(decimal)estDetail.ValuationSetup.Multiplier 
+						estDetail.ValuationSetup.Multiplier 
 						* (decimal)estDetail.BuildingArea 
-						* (decimal)estDetail.ValuationSetup.ValuationModifier.ValuationModifier;
+						* estDetail.ValuationSetup.ValuationModifier.ValuationModifier;
 				
 				}
 				else
