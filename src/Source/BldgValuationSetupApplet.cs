@@ -141,7 +141,7 @@ namespace Welririx.CDR.Building
 		public Result OnValuationSetupSave() 
 		{
 			Result res = Result.Success;
-			IValuationSetup vsteup = (IValuationSetup) CompList.GetByID(m_ValuationSetup);
+			IValuationSetup valSetup = (IValuationSetup) CompList.GetByID(m_ValuationSetup);
 
 			if (ValidatePageControls()) 
 			{
@@ -150,9 +150,9 @@ namespace Welririx.CDR.Building
 				
 				if (validator != null)
 				{
-					validator.UseGroup = vsteup.UseGroup;
-					validator.ConstructionType = vsteup.ConstructionType;
-					validator.ValuationModifier = vsteup.ValuationModifier;
+					validator.UseGroup = valSetup.UseGroup;
+					validator.ConstructionType = valSetup.ConstructionType;
+					validator.ValuationModifier = valSetup.ValuationModifier;
 					res = validator.LoadByID();
 					
 					if (action.ToUpper() == "ADD")
@@ -165,7 +165,7 @@ namespace Welririx.CDR.Building
 					}
 					else if (action.ToUpper() == "UPDATE")
 					{
-						if (res.IsSuccess && res != Result.NoDataFound && validator.ValuationSetupKey != vsteup.ValuationSetupKey)
+						if (res.IsSuccess && res != Result.NoDataFound && validator.ValuationSetupKey != valSetup.ValuationSetupKey)
 						{
 							OpenMessageBox("Building and Project Valuation Setup already exists.");
 							return res;
@@ -177,11 +177,11 @@ namespace Welririx.CDR.Building
 				{
 					if (action.ToUpper() == "ADD")
 					{
-						res = vsteup.AddValuationSetup();
+						res = valSetup.AddValuationSetup();
 					} 
 					else 
 					{
-						res = vsteup.UpdateValuationSetup();
+						res = valSetup.UpdateValuationSetup();
 					}
 					
 					if (res.IsSuccess) 
@@ -240,10 +240,10 @@ namespace Welririx.CDR.Building
 			Result res = Result.Success;
 			if (bBoundDataUpdated) 
 			{
-				Welririx.UI.Web.Controls.GridState tCur = (Welririx.UI.Web.Controls.GridState) GetControlValueContaining("GDBldgValuationSetup0");
-				if (tCur != null) 
+				Welririx.UI.Web.Controls.GridState grid = (Welririx.UI.Web.Controls.GridState) GetControlValueContaining("GDBldgValuationSetup0");
+				if (grid != null) 
 				{
-					tCur.BoundDataUpdated = true;
+					grid.BoundDataUpdated = true;
 				}
 			}
 

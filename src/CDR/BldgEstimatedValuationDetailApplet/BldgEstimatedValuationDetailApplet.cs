@@ -88,9 +88,9 @@ namespace Welririx.CDR.Building
 				if (result.IsSuccess)
 					result = OpenModalWindow(PageUrl, 600, 536, "Job Estimation Detail");
 			}
-			catch (Exception gene) 
+			catch (Exception e) 
 			{
-				OpenErrorBox(gene);
+				OpenErrorBox(e);
 			}
 
 			return result;		
