@@ -60,8 +60,7 @@ namespace Welririx.CDR.Building
 
 						if (btnText != null && nSelectedKey > 1)
 						{
-							string strText = "  Delete selected estimated valuation?";
-							btnText.Text = strText;
+							btnText.Text = "  Delete selected estimated valuation?";
 						}
 					}
 				}
