@@ -5,7 +5,7 @@ using Xunit;
 namespace Welririx.CDR.Building.Tests
 {
 	/// <summary>
-	/// J9, J11, J12 and J16: what follows a saved job estimation, the info viewer and the building application.
+	/// What follows a saved job estimation, the info viewer and the building application.
 	/// </summary>
 	public class AfterSaveTests
 	{

@@ -5,7 +5,7 @@ using Xunit;
 namespace Welririx.CDR.Building.Tests
 {
 	/// <summary>
-	/// J5 to J8 and J10: a new job estimation, its lines, its save and its estimated fees.
+	/// A new job estimation, its lines, its save and its estimated fees.
 	/// </summary>
 	public class EstimationTests
 	{

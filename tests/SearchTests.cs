@@ -4,7 +4,7 @@ using Xunit;
 namespace Welririx.CDR.Building.Tests
 {
 	/// <summary>
-	/// J13 to J15: the job estimation search, its delete, and the estimate popup for one application type.
+	/// The job estimation search, its delete, and the estimate popup for one application type.
 	/// </summary>
 	public class SearchTests
 	{

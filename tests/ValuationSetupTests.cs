@@ -4,7 +4,7 @@ using Xunit;
 namespace Welririx.CDR.Building.Tests
 {
 	/// <summary>
-	/// J1 to J4: the valuation setups, through BldgValuationSetupApplet as the host drives it.
+	/// The valuation setups, through BldgValuationSetupApplet as the host drives it.
 	/// </summary>
 	public class ValuationSetupTests
 	{
