@@ -42,30 +42,28 @@ namespace Welririx.CDR.Building
 				{
 					wheres.RemoveAt(0);
 				} 
+				if (wheres.Count > 0) 
 				{
-					if (wheres.Count > 0) 
+					for (int i = 0; i < wheres.Count; i++) 
 					{
-						for (int i = 0; i < wheres.Count; i++) 
+						if (wheres[i].Value.ToString().Length > 0)
 						{
-							if (wheres[i].Value.ToString().Length > 0)
+							IDOperativeByCommonID tIDOBC = wheres[i] as IDOperativeByCommonID;
+							if (tIDOBC.QualifiedCommonID.CompareTo("ValuationUseGroup.Code") == 0)
 							{
-								IDOperativeByCommonID tIDOBC = wheres[i] as IDOperativeByCommonID;
-								if (tIDOBC.QualifiedCommonID.CompareTo("ValuationUseGroup.Code") == 0)
-								{
-									tIDOBC.QualifiedCommonID = "ValuationSetup.UseGroup.Code";
-								}
-
-								if (tIDOBC.QualifiedCommonID.CompareTo("ConstructionType.Code") == 0)
-								{
-									tIDOBC.QualifiedCommonID = "ValuationSetup.ConstructionType.Code";
-								}
-
-								if (tIDOBC.QualifiedCommonID.CompareTo("ValuationModifier.Code") == 0)
-								{
-									tIDOBC.QualifiedCommonID = "ValuationSetup.ValuationModifier.Code";
-								}
-								
+								tIDOBC.QualifiedCommonID = "ValuationSetup.UseGroup.Code";
 							}
+
+							if (tIDOBC.QualifiedCommonID.CompareTo("ConstructionType.Code") == 0)
+							{
+								tIDOBC.QualifiedCommonID = "ValuationSetup.ConstructionType.Code";
+							}
+
+							if (tIDOBC.QualifiedCommonID.CompareTo("ValuationModifier.Code") == 0)
+							{
+								tIDOBC.QualifiedCommonID = "ValuationSetup.ValuationModifier.Code";
+							}
+							
 						}
 					}
 				}
